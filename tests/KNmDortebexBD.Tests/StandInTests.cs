@@ -4,6 +4,10 @@ using System.Net;
 using System.Net.Sockets;
 using AppServer;
 using KNmDortebexBD;
+using Xunit;
+
+// Mono's configuration reading is not safe when hosts are built on several threads at once.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace KNmDortebexBD.Tests
 {
@@ -25,14 +29,20 @@ namespace KNmDortebexBD.Tests
             Host = Open("secret");
         }
 
-        /// <summary>
-        /// Opens a new host on the same port; with Host aborted first, that drops every session.
-        /// </summary>
-        protected AppServerHost Open(string adminPassword)
+        AppServerHost Open(string adminPassword)
         {
             AppServerHost host = new AppServerHost(Port, new Dictionary<string, string> { { "admin", adminPassword } });
             host.Open();
             return host;
+        }
+
+        /// <summary>
+        /// Aborts the host and opens a new one on the same port: every session is dropped.
+        /// </summary>
+        protected void Drop(string adminPassword = "secret")
+        {
+            Host.Abort();
+            Host = Open(adminPassword);
         }
 
         protected KNmDortebex Connect()
