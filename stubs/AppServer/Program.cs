@@ -32,13 +32,18 @@ namespace AppServer
         string user;
         string company = "";
 
+        static AppServerHost Host
+        {
+            get { return (AppServerHost)OperationContext.Current.Host; }
+        }
+
         /// <summary>
         /// The rows of one table, created empty when first named; fails until the session has logged in.
         /// </summary>
         List<string> Table(string providerName)
         {
             CheckSession();
-            Dictionary<string, List<string>> tables = ((AppServerHost)OperationContext.Current.Host).Tables;
+            Dictionary<string, List<string>> tables = Host.Tables;
             List<string> rows;
             lock (tables)
                 if (!tables.TryGetValue(providerName, out rows))
@@ -56,7 +61,7 @@ namespace AppServer
         {
             string password;
             string name = Convert.ToString(pDataIN[0]);
-            if (((AppServerHost)OperationContext.Current.Host).Users.TryGetValue(name, out password)
+            if (Host.Users.TryGetValue(name, out password)
                 && password == Convert.ToString(pDataIN[1]))
             {
                 user = name;
@@ -98,7 +103,7 @@ namespace AppServer
         public object AS_GetProviderNames()
         {
             CheckSession();
-            Dictionary<string, List<string>> tables = ((AppServerHost)OperationContext.Current.Host).Tables;
+            Dictionary<string, List<string>> tables = Host.Tables;
             lock (tables)
                 return string.Join(",", tables.Keys);
         }
