@@ -44,9 +44,9 @@ namespace KNmDortebexBD
         }
 
         /// <summary>
-        /// On CommunicationException or TimeoutException the channel is rebuilt, the login replayed
-        /// and the call sent once more; a second failure escapes from inside the catch block
-        /// unwrapped.
+        /// On CommunicationException the channel is rebuilt, the login replayed and the call sent
+        /// once more; a second failure escapes from inside the catch block unwrapped. A timeout is
+        /// not retried, as the server may already have applied the delta.
         /// </summary>
         public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
         {
@@ -71,11 +71,9 @@ namespace KNmDortebexBD
                 data = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
                 return data ?? DBNull.Value;
             }
-            catch (TimeoutException)
+            catch (TimeoutException e)
             {
-                InicializaServer();
-                data = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                return data ?? DBNull.Value;
+                throw new COMException(e.GetType().FullName + Message);
             }
             catch (Exception e)
             {
@@ -168,8 +166,8 @@ namespace KNmDortebexBD
              }
             catch (TimeoutException e)
             {
-                // Unlike AS_ApplyUpdates and AS_GetRecords, a timeout here is not retried; only a
-                // dropped connection triggers a new login.
+                // Unlike AS_GetRecords, a timeout here is not retried; only a dropped connection
+                // triggers a new login.
                 throw new COMException(e.GetType().FullName + Message);
             }
             catch (Exception e)
@@ -516,7 +514,7 @@ namespace KNmDortebexBD
 
 
         /// <summary>
-        /// Same reconnect and single retry as AS_ApplyUpdates; the cast is repeated in each catch
+        /// Same reconnect and single retry as AS_ApplyUpdates; the cast is repeated in the catch
         /// because the try-block locals are out of scope.
         /// </summary>
         public int EjecutarSQL(object pDataIN, out object pDataOUT, out string pStError)
@@ -542,14 +540,9 @@ namespace KNmDortebexBD
                 pDataOUT = auxpDataOUT;
                 return result;            
             }
-            catch (TimeoutException)
+            catch (TimeoutException e)
             {
-                InicializaServer();
-                object[] aux_pDataIN = (object[])pDataIN;
-                object[] auxpDataOUT;
-                int result = com.EjecutarSQL(aux_pDataIN, out auxpDataOUT, out pStError);
-                pDataOUT = auxpDataOUT;
-                return result;
+                throw new COMException(e.GetType().FullName + "  " + Message);
             }
              catch (Exception e)
              {
