@@ -293,13 +293,15 @@ namespace KNmDortebexBD
         }
 
         /// <summary>
-        /// Must be called before any other member. Each call replaces the channel without closing
-        /// the previous one.
+        /// Must be called before any other member. Each call aborts the previous channel and
+        /// replaces it.
         /// </summary>
         public void Set_Appserver(string valueA, string valueB)
         {
             g_valueA = valueA;
             g_valueB = valueB;
+            if (com != null)
+                ((IClientChannel)com).Abort();
             // The service contract requires a session, so server-side state belongs to this
             // channel and is lost when it is replaced.
             com = new ServiceWrapper<IAppServerService>(valueA,valueB).Channel;
