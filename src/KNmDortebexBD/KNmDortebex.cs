@@ -286,8 +286,7 @@ namespace KNmDortebexBD
         private void InicializaServer() 
         {
             Set_Appserver(g_valueA, g_valueB);
-            // ProgramLogin returns 0 on its own connection errors, so a failed reconnect does not
-            // throw here and the following retry call hits the new channel anyway.
+            // ProgramLogin returns 1 on its own connection errors too, so a failed reconnect throws.
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
                 throw new COMException(g_Txterror);
         }
@@ -333,13 +332,13 @@ namespace KNmDortebexBD
                 // of an exception; p_data_out gets 0, not an array.
                 p_data_out = 0;
                 p_txtError = e.Message;
-                return 0;
+                return 1;
             }
             catch (TimeoutException e)
             {
                 p_data_out = 0;
                 p_txtError = e.Message;
-                return 0;
+                return 1;
             }
             catch (Exception e)
             {
