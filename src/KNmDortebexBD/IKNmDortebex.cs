@@ -11,7 +11,7 @@ namespace KNmDortebexBD
     [Guid("6E426D46-59CD-4BBD-9367-E885AD9C1664")]
     public interface IKNmDortebex
     {
-         void Set_Appserver(string valueA, string valueB);
+         void Set_Appserver(string host, string port);
          int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
          int Generic(object pDataIN, out object pDataOUT);
          DateTime BuscarFechaServidor();

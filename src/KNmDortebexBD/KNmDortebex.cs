@@ -35,8 +35,8 @@ namespace KNmDortebexBD
         private object g_data_in;
         private object g_data_out;
         private string g_Txterror;
-	    private string g_valueA;
-	    private string g_valueB;
+	    private string g_host;
+	    private string g_port;
 
         public KNmDortebex()
         {
@@ -285,7 +285,7 @@ namespace KNmDortebexBD
         /// </summary>
         private void InicializaServer() 
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_host, g_port);
             // ProgramLogin returns 1 on its own connection errors too, so a failed reconnect throws.
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
                 throw new COMException(g_Txterror);
@@ -295,15 +295,15 @@ namespace KNmDortebexBD
         /// Must be called before any other member. Each call aborts the previous channel and
         /// replaces it.
         /// </summary>
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string host, string port)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_host = host;
+            g_port = port;
             if (com != null)
                 ((IClientChannel)com).Abort();
             // The service contract requires a session, so server-side state belongs to this
             // channel and is lost when it is replaced.
-            com = new ServiceWrapper<IAppServerService>(valueA,valueB).Channel;
+            com = new ServiceWrapper<IAppServerService>(host,port).Channel;
             
         }
 
