@@ -50,14 +50,11 @@ namespace KNmDortebexBD
         /// </summary>
         public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
         {
-            object data;
             try
             {
-                data = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-
                 // A null result is turned into DBNull so the COM caller gets a variant rather than
                 // nothing.
-                return data ?? DBNull.Value;
+                return com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData) ?? DBNull.Value;
             }
             catch (FaultException e)
             {
@@ -68,8 +65,7 @@ namespace KNmDortebexBD
             catch (CommunicationException)
             {
                 InicializaServer();
-                data = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                return data ?? DBNull.Value;
+                return com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData) ?? DBNull.Value;
             }
             catch (TimeoutException e)
             {
@@ -97,14 +93,14 @@ namespace KNmDortebexBD
             object[] aux_params;
             // The contract needs object[]; a single value, e.g. "", is wrapped as new object[] {
             // "" }.
-            if (Params is object[] && !(Params is DBNull))
+            if (Params is object[])
                 aux_params = (object[])Params;
             else
             {
                 aux_params = new object[1];
                 aux_params[0] = Params;
             }
-            object data = "";
+            object data;
             try
             {
                 data = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref aux_params, ref OwnerData);
@@ -467,8 +463,7 @@ namespace KNmDortebexBD
             try
             {
                 object[] pAuxDataIN = (object[])pDataIN;
-                int result = com.GenerarRMT(pAuxDataIN);
-                return result;
+                return com.GenerarRMT(pAuxDataIN);
             }
             catch (FaultException e)
             {
