@@ -62,8 +62,7 @@ namespace KNmDortebexBD.ServiceReference {
         int Generic(object[] pDataIN, out object[] pDataOUT);
         
         /// <summary>
-        /// The server clock is returned as a DateTime, which marks the value as remote rather than
-        /// local time.
+        /// Returns the date and time of the application server's clock, not the client's.
         /// </summary>
         [global::System.ServiceModel.OperationContractAttribute(Action="http://valrevia/IKNmDortebexWCF/BuscarFechaServidor", ReplyAction="http://valrevia/IKNmDortebexWCF/BuscarFechaServidorResponse")]
         System.DateTime BuscarFechaServidor();
